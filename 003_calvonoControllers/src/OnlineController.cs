@@ -19,7 +19,19 @@ namespace calvono.Controllers
         private SprintTaskProvider sprintTaskProvider = new SprintTaskProvider();
         private UserProvider userProvider = new UserProvider();
 
-        public int Id { get; set; }
+        /// <summary>
+        /// 当前用户Id，保存在Session中，未设置时为1
+        /// </summary>
+        public int Id
+        {
+            get { return Session["Id"] == null ? 1 : (int)Session["Id"]; }
+            set { Session["Id"] = value; }
+        }
+
+        /// <summary>
+        /// 当前用户名，即其数据库文件名
+        /// </summary>
+        private string UserName { get { return userProvider.GetUserByPara(new UserEntity(Id))[0].Username; } }
 
         #region IndexPage
         /// <summary>
@@ -39,12 +51,12 @@ namespace calvono.Controllers
 
             if (id > 0 && userStoryId > 0&&sprintId>0)//fKanban.Kanban
             {
-                sprintGoals = sprintGoalProvider.LoadData(new SprintGoalEntity() { SprintId = sprintId });
+                sprintGoals = sprintGoalProvider.LoadDataBySprintId(UserName, sprintId);
                 if (sprintGoals != null)
                 {
                     foreach (var item in sprintGoals)
                     {
-                        item.Tasks = sprintTaskProvider.LoadData(new SprintTaskEntity() { GoalId = item.Id });
+                        item.Tasks = sprintTaskProvider.LoadDataBySprintGoalId(UserName, item.Id);
                         if (item.Tasks != null && item.Tasks.Count > 0)
                         {
                             item.Todos = item.Tasks.Where(x => x.Status == (int)EnumSprintTaskStatus.ToDo).ToList();
@@ -70,14 +82,14 @@ namespace calvono.Controllers
 
             if (id > 0 && userStoryId > 0)//fKanban.Sprint
             {
-                List<SprintEntity> sprints = sprintProvider.LoadData(new SprintEntity() { UserStoryId = userStoryId });
+                List<SprintEntity> sprints = sprintProvider.LoadDataByUserStoryId(UserName, userStoryId);
 
                 foreach (var item in sprints)
                 {
                     var d0 = item.StartDate;
-                    var d1 = item.EndDate;
+                    var d1 = item.DemoDate;
                     item.Duration = (d1 - d0).Days + 1;
-                    item.DatePassed = (DateTime.Now - d0).Days + 1;
+                    item.DatePassed = Math.Max(0, (DateTime.Today - d0).Days + 1);
                     item.DateLeft = item.Duration - item.DatePassed;
                     item.Progress = string.Format("(第{0}/{1}天)", item.DatePassed, item.Duration);
                     if (item.DatePassed > item.Duration)
@@ -92,7 +104,7 @@ namespace calvono.Controllers
 
                 ViewData["sprints"] = sprints;
 
-                ViewData["userStory"] = userStoryProvider.LoadDataById(new UserStoryEntity() { Id = userStoryId });
+                ViewData["userStory"] = userStoryProvider.LoadDataById(UserName, new UserStoryEntity() { Id = userStoryId });
                 ViewBag.Title = "迭代管理 Sprint Manage";
 
                 ViewData["navParent"] = "<<";
@@ -108,14 +120,14 @@ namespace calvono.Controllers
                 ViewData["navParent"] = "";
                 ViewData["nav"] = "";
 
-                ViewData["userStories"] = userStoryProvider.LoadData(id);
+                ViewData["userStories"] = userStoryProvider.LoadData(UserName);
                 return View();//路由    /{controller}/{action}/{id}
             }
 
             ViewBag.Title = "团队列表Teamlist";
             ViewData["nav"] = "";
             ViewData["navParent"] = "";
-            return View("DashboardList");
+            return View("DashboardList", userProvider.GetUserByPara(new UserEntity(0)));
         }
 
         public ActionResult Kanban(int id)//{userDashboardId}.fKanban.Kanban
@@ -190,7 +202,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = userStoryProvider.Add(entity);
+                int affectRow = userStoryProvider.Add(UserName, entity);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow, rows = 1 });
             }
             catch (Exception ex)
@@ -210,7 +222,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = userStoryProvider.Update(entity);
+                int affectRow = userStoryProvider.Update(UserName, entity);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow, rows = 1 });
             }
             catch (Exception ex)
@@ -230,7 +242,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = userStoryProvider.Remove(new UserStoryEntity(id));
+                int affectRow = userStoryProvider.Remove(UserName, new UserStoryEntity(id));
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow });
             }
             catch (Exception ex)
@@ -248,7 +260,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<UserStoryEntity> list = userStoryProvider.LoadData();
+                List<UserStoryEntity> list = userStoryProvider.LoadData(UserName);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = list, rows = list.Count });
             }
             catch (Exception ex)
@@ -268,7 +280,7 @@ namespace calvono.Controllers
         {
             try
             {
-                UserStoryEntity entity = userStoryProvider.LoadDataById(new UserStoryEntity(id));
+                UserStoryEntity entity = userStoryProvider.LoadDataById(UserName, new UserStoryEntity(id));
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = entity, id = id, rows = 1 });
             }
             catch (Exception ex)
@@ -304,7 +316,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintProvider.Add(entity);
+                int affectRow = sprintProvider.Add(UserName, entity);
 
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow, rows = 1 });
             }
@@ -325,7 +337,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintProvider.Update(entity);
+                int affectRow = sprintProvider.Update(UserName, entity);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow, rows = 1 });
             }
             catch (Exception ex)
@@ -345,7 +357,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintProvider.Remove(new SprintEntity(id));
+                int affectRow = sprintProvider.Remove(UserName, new SprintEntity(id));
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow });
             }
             catch (Exception ex)
@@ -363,7 +375,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintEntity> list = sprintProvider.LoadData(new SprintEntity(userStoryId));
+                List<SprintEntity> list = sprintProvider.LoadDataByUserStoryId(UserName, userStoryId);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = list, rows = list.Count });
             }
             catch (Exception ex)
@@ -382,7 +394,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintEntity> list = sprintProvider.LoadData();
+                List<SprintEntity> list = sprintProvider.LoadData(UserName);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = list, rows = list.Count });
             }
             catch (Exception ex)
@@ -402,7 +414,7 @@ namespace calvono.Controllers
         {
             try
             {
-                SprintEntity entity = sprintProvider.LoadDataById(new SprintEntity(id));
+                SprintEntity entity = sprintProvider.LoadDataById(UserName, new SprintEntity(id));
                 return Json(new { status = "ok", result = entity, id = id });
             }
             catch (Exception ex)
@@ -436,7 +448,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintGoalProvider.Add(entity);
+                int affectRow = sprintGoalProvider.Add(UserName, entity);
                 return Json(new { status = "ok", affectrow = affectRow, rows = 1 });
             }
             catch (Exception ex)
@@ -455,7 +467,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintGoalProvider.Update(entity);
+                int affectRow = sprintGoalProvider.Update(UserName, entity);
                 return Json(new { status = "ok", affectrow = 0, rows = affectRow });
             }
             catch (Exception ex)
@@ -474,7 +486,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintGoalProvider.Remove(new SprintGoalEntity(id));
+                int affectRow = sprintGoalProvider.Remove(UserName, new SprintGoalEntity(id));
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, affectrow = affectRow });
             }
             catch (Exception ex)
@@ -492,7 +504,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintGoalEntity> list = sprintGoalProvider.LoadData(new SprintGoalEntity() { SprintId = sprintId });
+                List<SprintGoalEntity> list = sprintGoalProvider.LoadDataBySprintId(UserName, sprintId);
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = list, rows = list.Count });
             }
             catch (Exception ex)
@@ -512,8 +524,8 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintGoalEntity> list = sprintGoalProvider.LoadData(new SprintGoalEntity(id));
-                return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = list });
+                SprintGoalEntity entity = sprintGoalProvider.LoadDataById(UserName, new SprintGoalEntity(id));
+                return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = entity });
             }
             catch (Exception ex)
             {
@@ -547,7 +559,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintTaskProvider.Add(entity);
+                int affectRow = sprintTaskProvider.Add(UserName, entity);
                 return Json(new { status = "ok", affectrow = affectRow, rows = 1 });
             }
             catch (Exception ex)
@@ -567,7 +579,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintTaskProvider.Remove(new SprintTaskEntity(id));
+                int affectRow = sprintTaskProvider.Remove(UserName, new SprintTaskEntity(id));
                 return Json(new { status = "ok", affectrow = 0, rows = affectRow });
             }
             catch (Exception ex)
@@ -585,7 +597,7 @@ namespace calvono.Controllers
         {
             try
             {
-                int affectRow = sprintTaskProvider.Update(entity);
+                int affectRow = sprintTaskProvider.Update(UserName, entity);
                 return Json(new { status = "ok", affectrow = 1, rows = affectRow });
             }
             catch (Exception ex)
@@ -603,7 +615,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintTaskEntity> list = sprintTaskProvider.LoadData(new SprintTaskEntity() { GoalId = sprintGoalId });
+                List<SprintTaskEntity> list = sprintTaskProvider.LoadDataBySprintGoalId(UserName, sprintGoalId);
                 return Json(new { status = "ok", affectrow = 0, rows = list.Count, result = list });
             }
             catch (Exception ex)
@@ -621,7 +633,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintTaskEntity> list = sprintTaskProvider.LoadData(new SprintTaskEntity());
+                List<SprintTaskEntity> list = sprintTaskProvider.LoadData(UserName);
                 return Json(new { status = "ok", affectrow = 0, rows = list.Count, result = list });
             }
             catch (Exception ex)
@@ -641,7 +653,7 @@ namespace calvono.Controllers
         {
             try
             {
-                List<SprintTaskEntity> entity = sprintTaskProvider.LoadData(new SprintTaskEntity(id));
+                SprintTaskEntity entity = sprintTaskProvider.LoadDataById(UserName, new SprintTaskEntity(id));
                 return Json(new { status = "ok", isAuthenticated = IsAuthenticated, result = entity });
             }
             catch (Exception ex)

@@ -67,11 +67,36 @@ namespace fKanban.Provider
 
             try
             {
-                // A DELETE yields no result row, so the scalar is null and this returns -1 even
-                // when a row was deleted.
-                object obj = db.ExecuteScalar(CommandType.Text, comStr, comPas) ?? "-1";
-                int result = int.TryParse(obj.ToString(), out result) ? result : -1;
+                // A DELETE yields no result row, so the rows deleted are counted instead.
+                int result = db.ExecuteNonQuery(CommandType.Text, comStr, comPas);
                 return result;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public int Update(string userName, SprintGoalEntity e)
+        {
+            db.connectionString = UserProvider.GetConnectionString(userName);
+            string comStr = "UPDATE tbSprintGoal SET sprintId = @sprintId,name = @name,description = @description,duration = @duration WHERE id = @Id";
+            SQLiteParameter[] comPas = { 
+                new SQLiteParameter("@Id", System.Data.DbType.Int32) ,
+                new SQLiteParameter("@sprintId", System.Data.DbType.Int32) ,
+                new SQLiteParameter("@name", System.Data.DbType.String) ,
+                new SQLiteParameter("@description", System.Data.DbType.String) ,
+                new SQLiteParameter("@duration", System.Data.DbType.String) };
+            int i = 0;
+            comPas[i++].Value = e.Id;
+            comPas[i++].Value = e.SprintId;
+            comPas[i++].Value = e.Name;
+            comPas[i++].Value = e.Description;
+            comPas[i++].Value = e.Duration;
+
+            try
+            {
+                return db.ExecuteNonQuery(CommandType.Text, comStr, comPas);
             }
             catch (Exception ex)
             {

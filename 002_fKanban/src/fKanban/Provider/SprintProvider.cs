@@ -87,9 +87,55 @@ namespace fKanban.Provider
 
             try
             {
-                var ret = db.ExecuteScalar(CommandType.Text, sql, paras) ?? "-1";
-                int id = int.TryParse(ret.ToString(), out id) ? id : -1;
+                int id = db.ExecuteNonQuery(CommandType.Text, sql, paras);
                 return id;
+            }
+            catch(Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        /// <summary>
+        /// <summary>
+        /// 更新演进迭代
+        /// </summary>
+        /// <param name="e"></param>
+        /// <returns>受影响的行数</returns>
+        public int Update(string userName, SprintEntity e)
+        {
+            db.connectionString = UserProvider.GetConnectionString(userName);
+            string sql = @"UPDATE tbSprint SET userStoryId = @userStoryId,name = @name,description = @description,duration = @duration,startDate = @startDate,"
+                 + "demoDate = @demoDate,productManager = @productManager,ScrumMaster = @ScrumMaster,testManager = @testManager WHERE id = @Id";
+
+            SQLiteParameter[] paras = new SQLiteParameter[10]{
+                new SQLiteParameter("@Id", DbType.Int32),
+                new SQLiteParameter("@userStoryId", DbType.Int32),
+                new SQLiteParameter("@name", DbType.String),
+                new SQLiteParameter("@description",DbType.String),
+                new SQLiteParameter("@duration",DbType.String),
+                new SQLiteParameter("@startDate",DbType.String),
+                new SQLiteParameter("@demoDate",DbType.String),
+                new SQLiteParameter("@productManager",DbType.String),
+                new SQLiteParameter("@ScrumMaster",DbType.String),
+                new SQLiteParameter("@testManager",DbType.String)
+            };
+
+            int index = 0;
+            paras[index++].Value = e.Id;
+            paras[index++].Value = e.UserStoryId;
+            paras[index++].Value = e.Name;
+            paras[index++].Value = e.Description;
+            paras[index++].Value = e.Duration;
+            paras[index++].Value = e.StartDate;
+            paras[index++].Value = e.DemoDate;
+            paras[index++].Value = e.ProductManager;
+            paras[index++].Value = e.ScrumMaster;
+            paras[index++].Value = e.TestManager;
+
+            try
+            {
+                return db.ExecuteNonQuery(CommandType.Text, sql, paras);
             }
             catch(Exception ex)
             {
@@ -201,8 +247,8 @@ namespace fKanban.Provider
             se.Name = string.IsNullOrEmpty(re["Name"].ToString()) ? "Untitled" : re["Name"].ToString();
             se.Description = re["Description"].ToString();
             se.Duration = re["Duration"].ToInt(0);
-            se.StartDate = re["StartDate"].ToString();
-            se.DemoDate = re["DemoDate"].ToString();
+            se.StartDate = re["StartDate"].ToDateTime(DateTime.MinValue);
+            se.DemoDate = re["DemoDate"].ToDateTime(DateTime.MinValue);
             se.ProductManager = re["ProductManager"].ToString();
             se.ScrumMaster = re["ScrumMaster"].ToString();
             se.TestManager = re["TestManager"].ToString();

@@ -69,9 +69,8 @@ namespace fKanban.Provider
 
             try
             {
-                // The DELETE returns no row, so this reports -1 whether or not a task was removed.
-                object obj = db.ExecuteScalar(CommandType.Text, comStr, comPas) ?? "-1";
-                int result = int.TryParse(obj.ToString(), out result) ? result : -1;
+                // The DELETE returns no row, so this reports the number of tasks removed.
+                int result = db.ExecuteNonQuery(CommandType.Text, comStr, comPas);
                 return result;
             }
             catch (Exception ex)
@@ -99,10 +98,8 @@ namespace fKanban.Provider
 
             try
             {
-                // Like the delete, this UPDATE produces no scalar, so the return value is -1 even
-                // when the task was updated.
-                object obj = db.ExecuteScalar(CommandType.Text, comStr, comPas) ?? "-1";
-                int result = int.TryParse(obj.ToString(), out result) ? result : -1;
+                // Like the delete, this UPDATE produces no scalar, so the rows changed are returned.
+                int result = db.ExecuteNonQuery(CommandType.Text, comStr, comPas);
                 return result;
             }
             catch (Exception ex)

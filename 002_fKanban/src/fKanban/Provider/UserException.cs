@@ -7,8 +7,8 @@ namespace fKanban.Provider
         private string _message;
 
         /// <summary>
-        /// Hides Exception.Message, so reads through an Exception reference return the default
-        /// text.
+        /// Hides Exception.Message; the constructor also hands the text to the base class, so
+        /// reads through an Exception reference return it too.
         /// </summary>
         public new string Message
         {
@@ -16,7 +16,7 @@ namespace fKanban.Provider
             set { this._message = value; }
         }
 
-        public UserException(string message)
+        public UserException(string message) : base(message)
         {
             this.Message = message;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using fKanban.Model;
 using Melrara.DataBase;
@@ -65,6 +66,33 @@ namespace fKanban.Provider
             {
                 throw;
             }
+        }
+        /// <summary>
+        /// 按条件查找用户：用户即Add创建的数据库文件，Id为按名称排序的序号(从1开始)，entity.Id大于0时按Id筛选
+        /// </summary>
+        /// <param name="entity"></param>
+        /// <returns>没有用户时返回null</returns>
+        public IList<UserEntity> GetUserByPara(UserEntity entity)
+        {
+            string prefix = AppDomain.CurrentDomain.BaseDirectory + @"DataBase\";
+            List<string> names = new List<string>();
+            foreach(string file in Directory.GetFiles(Path.GetDirectoryName(prefix + "x.database")))
+            {
+                if(file.StartsWith(prefix) && file.EndsWith(".database"))
+                    names.Add(file.Substring(prefix.Length, file.Length - prefix.Length - ".database".Length));
+            }
+            names.Sort(StringComparer.Ordinal);
+            List<UserEntity> users = new List<UserEntity>();
+            for(int i = 0; i < names.Count; i++)
+            {
+                if(entity.Id <= 0 || entity.Id == i + 1)
+                    users.Add(new UserEntity(i + 1) { Username = names[i] });
+            }
+            if(entity.Id > 0 && users.Count == 0)
+            {
+                throw new UserException(string.Format("User {0} does not exist", entity.Id));
+            }
+            return users.Count == 0 ? null : users;
         }
         /// <summary>
         /// 获取连接字符串

@@ -41,7 +41,7 @@ namespace fKanban.Provider
                 new SQLiteParameter("@Owner",DbType.String),
                 new SQLiteParameter("@Status",DbType.String),
                 new SQLiteParameter("@Notes",DbType.String),
-                new SQLiteParameter("@UserId",DbType.Int32)
+                new SQLiteParameter("@Userid",DbType.Int32)
             };
 
             // Values are assigned by position, so this order must follow the parameter array
@@ -91,9 +91,55 @@ namespace fKanban.Provider
 
             try
             {
-                var ret = db.ExecuteScalar(CommandType.Text, sql, paras) ?? "-1";
-                int id = int.TryParse(ret.ToString(), out id) ? id : -1;
+                int id = db.ExecuteNonQuery(CommandType.Text, sql, paras);
                 return id;
+            }
+            catch(Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        /// <summary>
+        /// <summary>
+        /// 更新数据
+        /// </summary>
+        /// <param name="e"></param>
+        /// <returns>受影响的行数</returns>
+        public int Update(string userName, UserStoryEntity e)
+        {
+            db.connectionString = UserProvider.GetConnectionString(userName);
+            string sql = @"UPDATE tbUserStories SET name = @Name,role = @Role,ability = @Ability,benefit = @Benefit,importance = @Importance,"
+                 + "estimate = @Estimate,owner = @Owner,status = @Status,notes = @Notes WHERE id = @Id";
+
+            SQLiteParameter[] paras = new SQLiteParameter[10]{
+                new SQLiteParameter("@Id", DbType.Int32),
+                new SQLiteParameter("@Name", DbType.String),
+                new SQLiteParameter("@Role", DbType.String),
+                new SQLiteParameter("@Ability", DbType.String),
+                new SQLiteParameter("@Benefit",DbType.String),
+                new SQLiteParameter("@Importance",DbType.Int32),
+                new SQLiteParameter("@Estimate",DbType.Int32),
+                new SQLiteParameter("@Owner",DbType.String),
+                new SQLiteParameter("@Status",DbType.String),
+                new SQLiteParameter("@Notes",DbType.String)
+            };
+
+            int index = 0;
+            paras[index++].Value = e.Id;
+            paras[index++].Value = e.Name;
+            paras[index++].Value = e.Role;
+            paras[index++].Value = e.Ability;
+            paras[index++].Value = e.Benefit;
+            paras[index++].Value = e.Importance;
+            paras[index++].Value = e.Estimate;
+            paras[index++].Value = e.Owner;
+            paras[index++].Value = e.Status;
+            paras[index++].Value = e.Notes;
+
+            try
+            {
+                return db.ExecuteNonQuery(CommandType.Text, sql, paras);
             }
             catch(Exception ex)
             {

@@ -1,0 +1,1 @@
+<%@ Application Inherits="calvono.MvcApplication" Language="C#" %>
