@@ -84,7 +84,16 @@ namespace calvono.Tests
             Assert.Equal(1, db.ExecuteNonQuery(CommandType.Text, "INSERT INTO t(name) VALUES(@name)", name));
             Assert.Equal(2L, db.ExecuteScalar(CommandType.Text, "INSERT INTO t(name) VALUES('b');SELECT last_insert_rowid()"));
             Assert.Null(db.ExecuteScalar("SELECT name FROM t WHERE id = 9"));
+            var open = new System.Collections.Generic.HashSet<object>();
+            SQLiteConnectionEventHandler track = (sender, e) =>
+            {
+                if (e.EventType == SQLiteConnectionEventType.Opened) open.Add(sender);
+                if (e.EventType == SQLiteConnectionEventType.Closed) open.Remove(sender);
+            };
+            SQLiteConnection.Changed += track;
             Assert.Equal(2, db.ExecuteDataSet("SELECT * FROM t").Tables[0].Rows.Count);
+            SQLiteConnection.Changed -= track;
+            Assert.Empty(open);
             using (SQLiteDataReader reader = db.ExecuteReader(CommandType.Text, "SELECT name FROM t WHERE name = @name", new SQLiteParameter("@name", "b")))
             {
                 Assert.True(reader.Read());

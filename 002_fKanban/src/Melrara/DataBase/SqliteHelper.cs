@@ -143,10 +143,11 @@ namespace Melrara.DataBase
                 cmd.Parameters.Clear();
                 return ds;
             }
-            catch
+            finally
             {
+                // The DataSet holds its rows, so the connection is closed whether Fill succeeds
+                // or throws.
                 conn.Close();
-                throw;
             }
         }
 

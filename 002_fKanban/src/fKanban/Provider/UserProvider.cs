@@ -24,6 +24,11 @@ namespace fKanban.Provider
                 throw new ArgumentNullException("entity");
             }
             string sqlDbFileName = AppDomain.CurrentDomain.BaseDirectory + string.Format(@"DataBase\{0}.database", entity.Username);
+            // A name with a directory part would put the file outside the DataBase folder.
+            if(Path.GetFileName(entity.Username) != entity.Username)
+            {
+                throw new UserException(string.Format("User name {0} is not a file name", entity.Username));
+            }
             // An existing file is left as it is, so a second Add keeps the user's data and never
             // reruns the CREATE TABLE statements.
             if(File.Exists(sqlDbFileName))
@@ -56,6 +61,11 @@ namespace fKanban.Provider
                 throw new ArgumentNullException("entity");
             }
             string sqlDbFileName = AppDomain.CurrentDomain.BaseDirectory + string.Format(@"DataBase\{0}.database", entity.Username);
+            // A name with a directory part would put the file outside the DataBase folder.
+            if(Path.GetFileName(entity.Username) != entity.Username)
+            {
+                throw new UserException(string.Format("User name {0} is not a file name", entity.Username));
+            }
             try
             {
                 // Removing a user whose file is absent does nothing.
