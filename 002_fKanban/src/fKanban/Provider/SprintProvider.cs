@@ -97,7 +97,6 @@ namespace fKanban.Provider
         }
 
         /// <summary>
-        /// <summary>
         /// 更新演进迭代
         /// </summary>
         /// <param name="e"></param>

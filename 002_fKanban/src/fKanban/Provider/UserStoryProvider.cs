@@ -101,7 +101,6 @@ namespace fKanban.Provider
         }
 
         /// <summary>
-        /// <summary>
         /// 更新数据
         /// </summary>
         /// <param name="e"></param>
